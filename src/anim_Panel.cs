@@ -1,0 +1,70 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tints the panel's Image along the hue wheel at fixed saturation and alpha, and cycles the hue
+/// continuously while win is set.
+/// </summary>
+public class anim_Panel : MonoBehaviour
+{
+	private void OnEnable()
+	{
+		this.i = base.GetComponent<Image>();
+		// Hue is kept in degrees and divided by 360 because HSVToRGB takes hue in the 0..1 range.
+		this.c = Color.HSVToRGB(this.f / 360f, 0.5f, 1f);
+		this.c.a = 0.75f;
+		this.i.color = this.c;
+		base.StartCoroutine(this.DelayShowBtn());
+	}
+
+	private void OnDisable()
+	{
+		Button[] delayBtns = this.DelayBtns;
+		for (int i = 0; i < delayBtns.Length; i++)
+		{
+			delayBtns[i].gameObject.SetActive(false);
+		}
+	}
+
+	private void LateUpdate()
+	{
+		if (this.win)
+		{
+			// 30 degrees per second, so a full hue cycle takes 12 seconds.
+			this.f += Time.deltaTime * 30f;
+			if (this.f >= 360f)
+			{
+				this.f = 0f;
+			}
+			this.c = Color.HSVToRGB(this.f / 360f, 0.5f, 1f);
+			this.c.a = 0.75f;
+			this.i.color = this.c;
+		}
+	}
+
+	/// <summary>
+	/// Waits 1.4 seconds in total, then rechecks state and activity, since either may have changed
+	/// during the wait.
+	/// </summary>
+	private IEnumerator DelayShowBtn()
+	{
+		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(0.4f);
+		if (SceneChangeDontDestroy.nowState == StateType.Ready && base.gameObject.activeInHierarchy && !scr_Game.is_Audit_)
+		{
+			Assets.Scripts.Commom.AndroidUtil.showPauseAd(false, 0f);
+		}
+		yield break;
+	}
+
+	public bool win;
+
+	private float f;
+
+	private Color c;
+
+	private Image i;
+
+	public Button[] DelayBtns;
+}
