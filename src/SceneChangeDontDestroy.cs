@@ -29,7 +29,7 @@ public class SceneChangeDontDestroy : MonoBehaviour
 		}
 	}
 
-	private void ShowBanner(Scene arg0, LoadSceneMode arg1)
+	private void ShowBanner()
 	{
 		AndroidUtil.ShowBannerAd();
 	}

@@ -51,6 +51,10 @@ public class anim_Panel : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1f);
 		yield return new WaitForSeconds(0.4f);
+		foreach (Button button in this.DelayBtns)
+		{
+			button.gameObject.SetActive(true);
+		}
 		if (SceneChangeDontDestroy.nowState == StateType.Ready && base.gameObject.activeInHierarchy && !scr_Game.is_Audit_)
 		{
 			Assets.Scripts.Commom.AndroidUtil.showPauseAd(false, 0f);

@@ -238,6 +238,8 @@ public class scr_Game : MonoBehaviour {
         // objects through the static fields.
         obj_Bgm = obj_bgm;
         obj_Vib = obj_vib;
+        // Set before SCDD is instantiated, since its Awake reads it to skip the banner.
+        is_Audit_ = is_Audit;
         if (SceneChangeDontDestroy.Instance == null)
         {
             _SCDD = Instantiate(SCDD);
@@ -287,7 +289,6 @@ public class scr_Game : MonoBehaviour {
         obj_winS = obj_win;
         obj_failS = obj_fail;
         obj_gemsS = obj_gems;
-        is_Audit_ = is_Audit;
         obj_commonPanel = commonPanel;
         SetText();
 
@@ -348,6 +349,7 @@ public class scr_Game : MonoBehaviour {
                 obj_NoAD.SetActive(false);
             scr_Player.bl_move = true;
             bl_start = true;
+            SceneChangeDontDestroy.nowState = StateType.Gaming;
             txt_scoreOut.gameObject.SetActive(true);
             obj_gridLevel.SetActive(true);
             img_start.raycastTarget = false;
@@ -1002,6 +1004,7 @@ public class scr_Game : MonoBehaviour {
                 bl_crystalAnim = true;
                 scr_Perm.i_gems = scr_Perm.i_gems + award;
                 i_getCrystal = award;
+                bl_gems = true;
                 scr_Perm.Save();
                 Debug.Log("广告奖励事件完成》》》》》》》》》》》》》》》》》");
                 succeedAdButton.interactable = false;

@@ -55,6 +55,7 @@ public class scr_Perm : MonoBehaviour {
     }
 
     public void ShownInterstitial() {
+        AndroidUtil.showPauseAd(false, 0f);
     }
 
     public void InfoInterstitial() {
@@ -73,12 +74,14 @@ public class scr_Perm : MonoBehaviour {
     }
 
     public void InfoStart() {
+        AndroidUtil.callAndroid(AndroidUtil.ACTION_LEVEL_START);
     }
 
     public void InfoWin() {
     }
 
     public void InfoFail() {
+        AndroidUtil.callAndroid(AndroidUtil.ACTION_LEVEL_FAIL);
     }
 
     /// <summary>
@@ -286,8 +289,9 @@ public class scr_Perm : MonoBehaviour {
             // One enemy per five levels: level 12 gives 2.
             i_enemies = i_level / 5;
 
-            // Enemy kinds are chosen by five-level bands counted from i_levelabstand; entries are
-            // appended to type and nothing here clears it.
+            // Enemy kinds are chosen by five-level bands counted from i_levelabstand; type holds the
+            // current level's kinds only.
+            type.Clear();
             if (i_level < i_levelabstand + 5) {
                 type.Add("Enemy1");
             }

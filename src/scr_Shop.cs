@@ -146,6 +146,7 @@ public class scr_Shop : MonoBehaviour
             tr_parent.parent.gameObject.SetActive(false);
             obj_otherCanvas.SetActive(true);
             obj_shopCam.SetActive(false);
+            SceneChangeDontDestroy.nowState = SceneChangeDontDestroy.tempState;
         }
         else
         {

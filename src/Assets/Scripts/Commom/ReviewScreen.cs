@@ -50,6 +50,9 @@ namespace Assets.Scripts.Commom
 
                     comment.gameObject.SetActive(true);
                     mesk.SetActive(true);
+                    // Listeners from an earlier prompt are dropped, so one answer rates only once.
+                    comment.transform.Find("Yes").GetComponent<Button>().onClick.RemoveAllListeners();
+                    comment.transform.Find("No").GetComponent<Button>().onClick.RemoveAllListeners();
                     comment.transform.Find("Yes").GetComponent<Button>().onClick.AddListener(delegate ()
                     {
                         try
@@ -85,6 +88,7 @@ namespace Assets.Scripts.Commom
         void SetAward()
         {
             awardHint.SetActive(true);
+            awardHint.GetComponent<AwardHint>().ShowAwardHint();
         }
 
     }
