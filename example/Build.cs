@@ -49,11 +49,10 @@ static class Build
     }
 
     /// <summary>A text with its inner copy as child 0, as the outlined texts are made.</summary>
-    public static Text Outlined(string outer, string inner, Transform parent, string text = "")
+    public static (Text outer, Text inner) Outlined(string outer, string inner, Transform parent, string text = "")
     {
         Text t = Label(outer, parent, text);
-        Label(inner, t.transform, text);
-        return t;
+        return (t, Label(inner, t.transform, text));
     }
 
     public static Image Pic(string name, Transform parent, string sprite = null)

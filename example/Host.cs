@@ -109,7 +109,7 @@ public static class Host
     }
 
     // What the player sees: the scene, then each active UI object with its text, its sprite, or
-    // "(off)" for a button that is not interactable.
+    // "off" for a button that is not interactable.
     static string Show()
     {
         StringBuilder s = new StringBuilder("scene " + Engine.scene + "\n");
@@ -133,7 +133,7 @@ public static class Host
             if (image && image.sprite)
                 s.Append(" [").Append(image.sprite.name).Append(']');
             if (button && !button.interactable)
-                s.Append(" (off)");
+                s.Append(" off");
             s.Append('\n');
         }
         for (int i = 0; i < t.childCount; i++)

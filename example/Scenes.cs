@@ -68,8 +68,7 @@ public static class Scenes
         game.img_start = Pic("img_start", canvas);
         game.obj_gems = Ui("obj_gems", canvas);
         Pic("Gem", game.obj_gems.transform, "gem");
-        game.txt_myCrystalOut = Outlined("txt_myCrystalOut", "txt_myCrystal", game.obj_gems.transform);
-        game.txt_myCrystal = Inner(game.txt_myCrystalOut);
+        (game.txt_myCrystalOut, game.txt_myCrystal) = Outlined("txt_myCrystalOut", "txt_myCrystal", game.obj_gems.transform);
         game.obj_shop = Ui("obj_shop", canvas);
         Button clickShop = Btn("ClickShop", game.obj_shop.transform, "shop", game.ClickShop);
         game.obj_map = Ui("obj_map", canvas);
@@ -88,8 +87,7 @@ public static class Scenes
         game.obj_bgm = bgm.gameObject;
         game.obj_NoAD = Btn("obj_NoAD", canvas, "no_ads").gameObject;
 
-        game.txt_scoreOut = Outlined("txt_scoreOut", "txt_score", canvas, "0");
-        game.txt_score = Inner(game.txt_scoreOut);
+        (game.txt_scoreOut, game.txt_score) = Outlined("txt_scoreOut", "txt_score", canvas, "0");
         Off(game.txt_scoreOut.gameObject);
         scr_LevelBar bar = Ui("obj_gridLevel", canvas).AddComponent<scr_LevelBar>();
         bar.img_first = Pic("img_first", bar.transform, "level");
@@ -102,7 +100,7 @@ public static class Scenes
         bar.pref_levelImg = marker.gameObject;
         game.obj_gridLevel = bar.gameObject;
 
-        game.obj_perfectText = Popup(Outlined("obj_perfectText", "Perfect", canvas).gameObject, false);
+        game.obj_perfectText = Popup(Outlined("obj_perfectText", "Perfect", canvas).outer.gameObject, false);
         game.obj_bonusText = Popup(Pic("obj_bonusText", canvas, "bonus").gameObject, true);
         game.obj_sizeText = Popup(Pic("obj_sizeText", canvas, "size_up").gameObject, false);
         game.commonPanel = Ui("commonPanel", canvas).transform;
@@ -118,25 +116,18 @@ public static class Scenes
         // The end panels: their popups come in one by one, the GameRestart button after the panel's wait.
         GameObject win = Off(Pic("obj_win", canvas, "win").gameObject);
         Pic("Shine", win.transform, "shine").gameObject.AddComponent<anim_winshine>();
-        game.EndLevelOut = Outlined("EndLevelOut", "EndLevel", win.transform);
-        game.EndLevel = Inner(game.EndLevelOut);
-        game.txt_endScoreOut = Outlined("txt_endScoreOut", "txt_endScore", win.transform);
-        game.txt_endScore = Inner(game.txt_endScoreOut);
-        game.txt_endBestOut = Outlined("txt_endBestOut", "txt_endBest", win.transform);
-        game.txt_endBest = Inner(game.txt_endBestOut);
-        game.txt_endCrystalOut = Outlined("txt_endCrystalOut", "txt_endCrystal", win.transform);
-        game.txt_endCrystal = Inner(game.txt_endCrystalOut);
+        (game.EndLevelOut, game.EndLevel) = Outlined("EndLevelOut", "EndLevel", win.transform);
+        (game.txt_endScoreOut, game.txt_endScore) = Outlined("txt_endScoreOut", "txt_endScore", win.transform);
+        (game.txt_endBestOut, game.txt_endBest) = Outlined("txt_endBestOut", "txt_endBest", win.transform);
+        (game.txt_endCrystalOut, game.txt_endCrystal) = Outlined("txt_endCrystalOut", "txt_endCrystal", win.transform);
         game.succeedAdButton = Btn("succeedAdButton", win.transform, "ad", game.AdButton);
         game.obj_winPanel = Popups(game.txt_endScoreOut, game.txt_endBestOut, game.txt_endCrystalOut, game.succeedAdButton);
         game.obj_win = Panel(win, true, game);
 
         GameObject fail = Off(Pic("obj_fail", canvas, "fail").gameObject);
-        game.FEndLevelOut = Outlined("FEndLevelOut", "FEndLevel", fail.transform);
-        game.FEndLevel = Inner(game.FEndLevelOut);
-        game.txt_FendScoreOut = Outlined("txt_FendScoreOut", "txt_FendScore", fail.transform);
-        game.txt_FendScore = Inner(game.txt_FendScoreOut);
-        game.txt_FendBestOut = Outlined("txt_FendBestOut", "txt_FendBest", fail.transform);
-        game.txt_FendBest = Inner(game.txt_FendBestOut);
+        (game.FEndLevelOut, game.FEndLevel) = Outlined("FEndLevelOut", "FEndLevel", fail.transform);
+        (game.txt_FendScoreOut, game.txt_FendScore) = Outlined("txt_FendScoreOut", "txt_FendScore", fail.transform);
+        (game.txt_FendBestOut, game.txt_FendBest) = Outlined("txt_FendBestOut", "txt_FendBest", fail.transform);
         game.failureAdButton = Btn("failureAdButton", fail.transform, "ad", game.AdButton);
         game.obj_losePanel = Popups(game.txt_FendScoreOut, game.txt_FendBestOut, game.failureAdButton);
         game.obj_fail = Panel(fail, false, game);
@@ -147,7 +138,7 @@ public static class Scenes
         GameObject shopCanvas = Ui("shopCanvas", null);
         scr_Shop shop = Ui("Shop", shopCanvas.transform).AddComponent<scr_Shop>();
         shop.tr_parent = Ui("Skins", shopCanvas.transform).transform;
-        shop.txt_name = Outlined("txt_name", "Name", shopCanvas.transform);
+        shop.txt_name = Outlined("txt_name", "Name", shopCanvas.transform).outer;
         Btn("Left", shopCanvas.transform, "left", () => shop.ChangeSkinSelection(false));
         Btn("Right", shopCanvas.transform, "right", () => shop.ChangeSkinSelection(true));
         Btn("ClickShopBack", shopCanvas.transform, "back", game.ClickShopBack);
@@ -177,15 +168,12 @@ public static class Scenes
         GameObject ui = Ui("MapCanvas", null);
         scr_Map map = Ui("Map", ui.transform).AddComponent<scr_Map>();
         map.allobjects = Enumerable.Range(1, 5).Select(i => Pic("Piece" + i, map.transform, "piece" + i).gameObject).ToArray();
-        map.txt_gemsOut = Outlined("txt_gemsOut", "txt_gems", map.transform);
-        map.txt_gems = Inner(map.txt_gemsOut);
+        (map.txt_gemsOut, map.txt_gems) = Outlined("txt_gemsOut", "txt_gems", map.transform);
         map.but_Buy = Btn("but_Buy", map.transform, "buy", map.Buy);
         map.txt_cost = Label("txt_cost", map.but_Buy.transform);
         Btn("Back", map.transform, "back", map.Back);
         Fade(ui.transform);
     }
-
-    static Text Inner(Text outer) => outer.transform.GetChild(0).GetComponent<Text>();
 
     static void Fade(Transform parent)
     {

@@ -44,8 +44,8 @@ public class anim_Panel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits 1.4 seconds in total, then rechecks state and activity, since either may have changed
-	/// during the wait.
+	/// Waits 1.4 seconds in total, shows the DelayBtns, then rechecks state and activity, since
+	/// either may have changed during the wait.
 	/// </summary>
 	private IEnumerator DelayShowBtn()
 	{

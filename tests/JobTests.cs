@@ -104,7 +104,12 @@ public class JobTests
     public void Lose()
     {
         Play.Start();
-        Play.Lose();
+        Play.Do("wait 0.5", "tap 360 640", "down 360 640", "move 720 640", "up");
+        while (!Play.Shown("obj_fail"))
+            Play.Do("wait 0.1");
+        Assert.False(Play.Shown("GameRestart"));
+        Play.Do("wait 1.5");
+        Assert.True(Play.Shown("GameRestart"));
         Assert.Equal("成绩 0", Play.Text("txt_FendScore"));
         Assert.Equal("最佳： 0", Play.Text("txt_FendBest"));
         Assert.Equal(1, Play.Count("interstitial ad"));
@@ -138,15 +143,16 @@ public class JobTests
         Play.Do("click Right", "click BuyOrSelect(Clone)");
         Assert.Equal(50, scr_Perm.i_gems);
         Assert.Contains("\"i_selectedSkin\":1,\"bl_setVibrate\":true,\"bl_setSound\":true,\"skins\":[0,1]", Play.Saved);
-        Assert.Equal("skin2(Clone)", playerSkin());
+        Assert.Equal("skin2(Clone)", PlayerSkin());
         Play.Do("click Right", "click BuyOrSelect(Clone)");
         Assert.Equal(50, scr_Perm.i_gems);
         Assert.Equal(1, scr_Shop.i_selectedSkin);
         Play.Do("click Left", "click Left", "click BuyOrSelect(Clone)");
-        Assert.Equal("skin1(Clone)", playerSkin());
+        Assert.Equal("skin1(Clone)", PlayerSkin());
         Assert.True(!Play.Shown("shopCanvas") && !Play.Shown("shopCamera") && Play.Shown("Canvas"));
+        Assert.Equal(StateType.Ready, SceneChangeDontDestroy.nowState);
 
-        string playerSkin() => Play.Find("Player").transform.GetChild(0).Cast<Transform>().Single(t => t.gameObject.activeSelf).name;
+        string PlayerSkin() => Play.Find("Player").transform.GetChild(0).Cast<Transform>().Single(t => t.gameObject.activeSelf).name;
     }
 
     [Fact]
@@ -162,7 +168,7 @@ public class JobTests
         Assert.Equal("105 100", Play.Text("txt_gems") + " " + Play.Text("txt_cost"));
         Assert.True(Play.Shown("Piece1") && !Play.Shown("Piece2"));
         Play.Do("click but_Buy");
-        Assert.Contains("but_Buy [buy] (off)\ntxt_cost 300", Play.Do("screen"));
+        Assert.Contains("but_Buy [buy] off\ntxt_cost 300", Play.Do("screen"));
         Assert.Contains("\"i_money\":5,\"index\":2,\"max\":false", Play.Saved);
         Play.Do("click Back", "wait 0.5");
         Assert.Equal(0, Engine.scene);
@@ -236,7 +242,7 @@ public class JobTests
         Play.Start(audit: true);
         Play.Lose();
         Play.Do("click failureAdButton");
-        Assert.Equal(0, Play.Count("rewarded video finished") + Play.Count("rewarded video not finished"));
+        Assert.Equal(0, Play.Count("rewarded video finished") + Play.Count("rewarded video not finished") + Play.Count("banner ad"));
         Assert.True(Play.Game.failureAdButton.interactable);
     }
 
