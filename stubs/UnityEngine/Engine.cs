@@ -100,30 +100,37 @@ namespace UnityEngine
                     Wake(o);
         }
 
-        // Awake and OnEnable of an object's behaviours, in component order.
+        // Awake once, then OnEnable, for an object's behaviours in component order.
         static void Wake(GameObject o)
         {
             foreach (Behaviour b in o.components.OfType<Behaviour>().ToList())
+                Wake(b);
+        }
+
+        static void Wake(Behaviour b)
+        {
+            if (!b.awoken)
             {
-                if (!b.awoken)
-                {
-                    b.awoken = true;
-                    Call(b, "Awake");
-                }
-                if (b.enabled && o.activeInHierarchy && !b.destroyed)
-                    Call(b, "OnEnable");
+                b.awoken = true;
+                Call(b, "Awake");
             }
+            if (b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+                Enable(b, true);
+        }
+
+        // OnEnable or OnDisable, each only when the behaviour's state changes.
+        internal static void Enable(Behaviour b, bool on)
+        {
+            if (b.on == on)
+                return;
+            b.on = on;
+            Call(b, on ? "OnEnable" : "OnDisable");
         }
 
         internal static void Added(Component c)
         {
             if (!building && c is Behaviour b && c.gameObject.activeInHierarchy)
-            {
-                b.awoken = true;
-                Call(b, "Awake");
-                if (b.enabled)
-                    Call(b, "OnEnable");
-            }
+                Wake(b);
         }
 
         internal static void ActiveChanged(GameObject o, bool was)
@@ -139,8 +146,8 @@ namespace UnityEngine
                 Wake(o);
             else if (was)
             {
-                foreach (Behaviour b in o.components.OfType<Behaviour>().Where(b => b.awoken && b.enabled))
-                    Call(b, "OnDisable");
+                foreach (Behaviour b in o.components.OfType<Behaviour>().ToList())
+                    Enable(b, false);
                 routines.RemoveAll(r => r.owner.gameObject == o);
             }
             foreach (Transform c in t.children.ToList())
@@ -224,25 +231,20 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
-            if (!obj)
-                return;
-            GameObject o = obj as GameObject;
-            if (o == null)
+            if (obj is Component c && c)
             {
-                Component c = (Component)obj;
-                if (c is Behaviour b && b.awoken && b.isActiveAndEnabled)
-                    Call(b, "OnDisable");
+                if (c is Behaviour b)
+                    Enable(b, false);
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
-                return;
             }
-            if (o.activeInHierarchy)
+            else if (obj is GameObject o && o)
             {
                 o.SetActive(false);
+                o.transform.parentT?.children.Remove(o.transform);
+                o.transform.parentT = null;
+                Forget(o);
             }
-            o.transform.parentT?.children.Remove(o.transform);
-            o.transform.parentT = null;
-            Forget(o);
         }
 
         static void Forget(GameObject o)

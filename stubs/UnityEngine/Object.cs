@@ -129,7 +129,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool isEnabled = true;
-        [NonSerialized] internal bool awoken, started;
+        [NonSerialized] internal bool awoken, started, on;
 
         public bool enabled
         {
@@ -140,7 +140,7 @@ namespace UnityEngine
                     return;
                 isEnabled = value;
                 if (awoken && gameObject.activeInHierarchy)
-                    Engine.Call(this, value ? "OnEnable" : "OnDisable");
+                    Engine.Enable(this, value);
             }
         }
         public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
