@@ -131,6 +131,10 @@ public static class Scenes
         game.failureAdButton = Btn("failureAdButton", fail.transform, "ad", game.AdButton);
         game.obj_losePanel = Popups(game.txt_FendScoreOut, game.txt_FendBestOut, game.failureAdButton);
         game.obj_fail = Panel(fail, false, game);
+        // The canvas's buttons, but the revive panel's, also play the button sound, as their events
+        // in the scene file do.
+        foreach (Button b in canvas.GetComponentsInChildren<Button>(true).Where(b => b.transform.parent != game.obj_Revive.transform))
+            b.onClick.AddListener(sounds.GetComponent<scr_Sounds>().Button);
 
         // The shop, shown by ClickShop with its camera, in place of the game's canvas.
         GameObject shopCam = Off(Obj("shopCamera", null));

@@ -390,6 +390,7 @@ public class scr_Game : MonoBehaviour {
     //游戏胜败结束的方法
     public static void End(bool win)
     {
+        SceneChangeDontDestroy.nowState = StateType.Ready;
         // The win branch returns early, so only a loss reaches the player-disabling line at the
         // end.
         if (win)

@@ -92,6 +92,7 @@ public class JobTests
         Play.Win();
         Assert.True(scr_Player.tr.position.z > 1000);
         Assert.Equal("成绩： 17", Play.Text("txt_endScore"));
+        Assert.Equal(1, Play.Count("interstitial ad"));
         Assert.Equal("最佳： 17", Play.Text("txt_endBest"));
         int gems = int.Parse(Play.Text("txt_endCrystal").Substring(1));
         Assert.InRange(gems, 25, 50);
@@ -108,11 +109,12 @@ public class JobTests
         while (!Play.Shown("obj_fail"))
             Play.Do("wait 0.1");
         Assert.False(Play.Shown("GameRestart"));
+        Assert.Equal(1, Play.Count("interstitial ad"));
         Play.Do("wait 1.5");
         Assert.True(Play.Shown("GameRestart"));
         Assert.Equal("成绩 0", Play.Text("txt_FendScore"));
         Assert.Equal("最佳： 0", Play.Text("txt_FendBest"));
-        Assert.Equal(1, Play.Count("interstitial ad"));
+        Assert.Equal(2, Play.Count("interstitial ad"));
         Assert.Equal(1, Play.Count("event level_fail"));
         Assert.False(Play.Find("Player").GetComponent<scr_Player>().enabled);
         Assert.Equal(-1, scr_Perm.difficulty);
@@ -130,7 +132,7 @@ public class JobTests
         Assert.False(before);
         Assert.Equal("关卡： 2", Play.Game.EndLevel.text);
         Assert.Equal("2", Play.Find("img_first").transform.GetChild(0).GetComponent<Text>().text);
-        Assert.Equal(0, Play.Count("interstitial ad"));
+        Assert.Equal(1, Play.Count("interstitial ad"));
     }
 
     [Fact]
@@ -191,13 +193,15 @@ public class JobTests
     public void SoundToggle()
     {
         Play.Start();
-        Play.Do("wait 0.5", "click obj_bgm");
+        Play.Do("wait 0.5", "click obj_bgm", "click obj_NoAD");
         Assert.Equal("bgm_off", Sprite("obj_bgm").name);
         Assert.False(SceneChangeDontDestroy.Instance.bg.isPlaying || scr_Sounds.aud.enabled);
         Assert.Contains("\"bl_setSound\":false", Play.Saved);
-        Play.Do("click obj_bgm");
+        Assert.Empty(scr_Sounds.aud.shots);
+        Play.Do("click obj_bgm", "click obj_NoAD");
         Assert.Equal("bgm_on", Sprite("obj_bgm").name);
         Assert.True(SceneChangeDontDestroy.Instance.bg.isPlaying && scr_Sounds.aud.enabled);
+        Assert.Equal(new[] { "but", "but" }, scr_Sounds.aud.shots);
     }
 
     [Fact]
@@ -258,6 +262,12 @@ public class JobTests
         Assert.True(Play.Shown("obj_title") && Play.Shown("ClickShop"));
         Play.Do("key Escape");
         Assert.True(Engine.quit);
+        Assert.Equal(1, Play.Count("exit"));
+
+        Play.Start();
+        Play.Win();
+        Play.Do("click GameRestart", "wait 1", "key Escape");
+        Assert.True(Engine.quit && !Play.Shown("obj_title"));
         Assert.Equal(1, Play.Count("exit"));
     }
 

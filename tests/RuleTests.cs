@@ -121,8 +121,9 @@ public class RuleTests
     [Fact]
     public void InterstitialEveryThirdLevel()
     {
-        // Lost: the next level's number decides; one interstitial comes with the loss itself.
-        foreach (var (level, ad, count) in new[] { (2, false, 2), (1, false, 1), (2, true, 1) })
+        // Lost: the next level's number decides; two interstitials come with the loss itself (End's
+        // and the fail panel's).
+        foreach (var (level, ad, count) in new[] { (2, false, 3), (1, false, 2), (2, true, 2) })
         {
             Play.Start(Save(level));
             Play.Lose();

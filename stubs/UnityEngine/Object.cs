@@ -112,16 +112,17 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        // As in Unity, only objects active in the hierarchy are searched.
-        public T[] GetComponentsInChildren<T>() => Subtree(transform).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
+        // As in Unity, only objects active in the hierarchy are searched unless includeInactive is set.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+            Subtree(transform, includeInactive).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
-        static IEnumerable<Transform> Subtree(Transform t)
+        static IEnumerable<Transform> Subtree(Transform t, bool includeInactive)
         {
-            if (!t.gameObject.activeInHierarchy)
+            if (!includeInactive && !t.gameObject.activeInHierarchy)
                 yield break;
             yield return t;
             for (int i = 0; i < t.childCount; i++)
-                foreach (Transform c in Subtree(t.GetChild(i)))
+                foreach (Transform c in Subtree(t.GetChild(i), includeInactive))
                     yield return c;
         }
     }
