@@ -96,6 +96,10 @@ public class DynamicSpawn : MonoBehaviour
 			{
 				x = Mathf.Sin(num) * d2 / 2f * (float)((i % 2 == 0) ? -1 : 1) / k;
 			}
+			else
+			{
+				x = Mathf.Sin(num) * d2 / 2f / k;
+			}
 		}
 		return new float[]
 		{
@@ -468,13 +472,12 @@ public class DynamicSpawn : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The green and blue channels grow by 15 per size step above minSize. Color channels are
-	/// nominally 0..1, so any size above minSize already exceeds 1.
+	/// The green and blue channels grow by 15 of 255 per size step above minSize.
 	/// </summary>
 	public static Color PersonColorStep(int size)
 	{
 		int num = 15;
-		return new Color(1f, (float)(num * (size - DynamicSpawn.minSize)), (float)(num * (size - DynamicSpawn.minSize)));
+		return new Color(1f, (float)(num * (size - DynamicSpawn.minSize)) / 255f, (float)(num * (size - DynamicSpawn.minSize)) / 255f);
 	}
 
 	public static Color ColorfulChange()

@@ -92,9 +92,8 @@ public class scr_Cup : MonoBehaviour
             foreach (ParticleSystem p in ps)
             {
                 p.Play();
-                // Inside the loop, so the stage sound plays once per particle system.
-                scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_nextStage);
             }
+            scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_nextStage);
             if(i_ballCount >= i_ballMax)
             {
                 scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_perfect);

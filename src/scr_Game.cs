@@ -84,6 +84,8 @@ public class scr_Game : MonoBehaviour {
     public Text txt_endCrystalOut;
     static int i_animCrystal = 0;
     static int i_getCrystal;
+    // The win reward, kept apart from i_getCrystal, which each count-up of gems drains.
+    static int i_winCrystal;
     public Text EndLevelOut;
     public Text EndLevel;
     public Text FEndLevelOut;
@@ -267,6 +269,7 @@ public class scr_Game : MonoBehaviour {
         // Random.Range with ints excludes the upper bound, so the win reward is 25 to 50 gems
         // inclusive.
         i_getCrystal = UnityEngine.Random.Range(25, 51);
+        i_winCrystal = i_getCrystal;
 
         EndLevelOut.text = "关卡： " + (scr_Perm.i_level + 1);
         EndLevel.text =  "关卡： " + (scr_Perm.i_level + 1);
@@ -406,6 +409,7 @@ public class scr_Game : MonoBehaviour {
             // total toward the new one.
             i_animCrystal = scr_Perm.i_gems;
             bl_crystalAnim = true;
+            i_getCrystal = i_winCrystal;
             scr_Perm.i_gems = scr_Perm.i_gems + i_getCrystal;
             // The best score is updated before the texts are written and before i_score is
             // cleared, so the panels show this round's values.
@@ -431,7 +435,7 @@ public class scr_Game : MonoBehaviour {
             scr_Sounds.aud2.Pause();
             scr_Sounds.aud.PlayOneShot(scr_Sounds.failed);
             // With no revive available the interstitial is shown now. With a revive, the countdown
-            // in fillTime calls End again when it finishes.
+            // in fillTime shows it when it finishes.
             if (!perm.revive)
                 perm.ShownInterstitial();
             perm.InfoFail();
@@ -691,11 +695,11 @@ public class scr_Game : MonoBehaviour {
             {
                 // Placeholder objects that are not enemies, bombs, people, cars or formations are
                 // removed. On the first two stages a single collectable is spawned where each one
-                // stood.
+                // stood, mirrored by i7.
                 Destroy(trans3.gameObject);  //清空其他球
+                trans3.localPosition = new Vector3(trans3.localPosition.x * i7, trans3.localPosition.y, trans3.localPosition.z); //换边
                 if (i == 0 || i == 1) //正中间生成小球
                     DynamicSpawn.SpawnSingle(tr, trans3.position, 5);  //生成单个金币
-                trans3.localPosition = new Vector3(trans3.localPosition.x * i7, trans3.localPosition.y, trans3.localPosition.z); //换边
             }
         }
         foreach (Transform trans3 in tr)
@@ -968,7 +972,7 @@ public class scr_Game : MonoBehaviour {
             img_fillRevive.fillAmount = t / 3;
             if (t >= 3) {
                 obj_Revive.SetActive(false);
-                End(won);
+                perm.ShownInterstitial();
             }
         }
     }

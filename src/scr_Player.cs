@@ -84,7 +84,7 @@ public class scr_Player : MonoBehaviour {
         if (Input.GetMouseButtonDown(0)) {
             // Stores the pointer offset so pressing again does not jump the player to the pointer
             // position.
-            startInput = Input.mousePosition.x - rb.position.x * sens * (Screen.width / 720f);
+            startInput = Input.mousePosition.x - rb.position.x * sens * (Screen.width / 720f) * drag;
             // A press on a selected UI element does not start the game.
             if (!UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject) {
                 if (!scr_Game.bl_start) 

@@ -53,6 +53,9 @@ public class JobTests
         Play.Do("move -400 640", "wait 0.5", "up");
         Assert.Equal(-15 + 2 * 1.8f, scr_Player.tr.position.x, 1);
         Assert.Equal(50f, Play.Find("Player").GetComponent<Rigidbody>().velocity.z, 1);
+        // Pressing again, anywhere, leaves the player where it is.
+        Play.Do("down 100 640", "wait 0.5");
+        Assert.Equal(-15 + 2 * 1.8f, scr_Player.tr.position.x, 1);
     }
 
     [Fact]
