@@ -25,9 +25,9 @@ public class DynamicSpawn : MonoBehaviour
 	{
 		// The size is clamped to the range 5..10 here, unlike the other spawners.
 		size = Mathf.Clamp(size, 5, 10);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, position, Quaternion.identity, parent);
-		gameObject.transform.localScale = new Vector3((float)size, (float)size, (float)size);
-		return gameObject;
+		GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, position, Quaternion.identity, parent);
+		person.transform.localScale = new Vector3(size, size, size);
+		return person;
 	}
 
 	/// <summary>
@@ -36,39 +36,39 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static float[] SpawnMatrix(Transform original, float localOffsetZ, int row, int column, int size)
 	{
-		int num = 1;
-		float d = 4.5f;
-		float num2 = 4f;
-		Transform transform = new GameObject("Matrix").transform;
-		transform.tag = "Formation";
-		transform.SetParent(original, false);
-		Transform transform2 = new GameObject("subParent").transform;
+		int side = 1;
+		float columnGap = 4.5f;
+		float rowGap = 4f;
+		Transform matrix = new GameObject("Matrix").transform;
+		matrix.tag = "Formation";
+		matrix.SetParent(original, false);
+		Transform subParent = new GameObject("subParent").transform;
 		for (int i = 0; i < column; i++)
 		{
 			if (i == 0)
 			{
 				for (int j = 0; j < row; j++)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(0f, 0f, localOffsetZ + num2 * (float)j), Quaternion.identity, transform2);
-					gameObject.transform.localScale = new Vector3((float)size, (float)size, (float)size);
+					GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(0f, 0f, localOffsetZ + rowGap * j), Quaternion.identity, subParent);
+					person.transform.localScale = new Vector3(size, size, size);
 				}
 				// subParent is reparented only after its children exist, so every later column is
 				// cloned from a finished column.
-				transform2.transform.SetParent(transform, false);
+				subParent.SetParent(matrix, false);
 			}
 			else
 			{
-				Vector3 position = transform.position + (float)(Mathf.CeilToInt((float)i / 2f) * num) * new Vector3(d, 0f, 0f);
-				UnityEngine.Object.Instantiate<GameObject>(transform2.gameObject, position, Quaternion.identity, transform);
+				Vector3 position = matrix.position + Mathf.CeilToInt(i / 2f) * side * new Vector3(columnGap, 0f, 0f);
+				UnityEngine.Object.Instantiate<GameObject>(subParent.gameObject, position, Quaternion.identity, matrix);
 				// Flipping the sign after each clone makes the columns alternate right and left.
 				// CeilToInt(i/2) makes each distance repeat once.
-				num *= -1;
+				side *= -1;
 			}
 		}
 		return new float[]
 		{
 			localOffsetZ,
-			localOffsetZ + num2 * (float)(row - 1) + 12f
+			localOffsetZ + rowGap * (row - 1) + 12f
 		};
 	}
 
@@ -78,33 +78,33 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static float[] SpawnSpiral(Transform original, float localOffsetZ, float k, int count, bool isMirror, int size)
 	{
-		float d = 3f;
-		float d2 = 27f;
-		Transform transform = new GameObject("Spiral").transform;
-		transform.tag = "Formation";
-		transform.SetParent(original, false);
-		float num = localOffsetZ;
+		float step = 3f;
+		float width = 27f;
+		Transform spiral = new GameObject("Spiral").transform;
+		spiral.tag = "Formation";
+		spiral.SetParent(original, false);
+		float z = localOffsetZ;
 		// Z is passed to Sin directly as radians, so X depends on the absolute offset and not only
 		// on the index.
-		float x = Mathf.Sin(num) * d2 / 2f / k;
+		float x = Mathf.Sin(z) * width / 2f / k;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(x, 0f, num), Quaternion.identity, transform);
-			gameObject.transform.localScale = new Vector3((float)size, (float)size, (float)size);
-			num = (num += d);
+			GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(x, 0f, z), Quaternion.identity, spiral);
+			person.transform.localScale = new Vector3(size, size, size);
+			z += step;
 			if (!isMirror)
 			{
-				x = Mathf.Sin(num) * d2 / 2f * (float)((i % 2 == 0) ? -1 : 1) / k;
+				x = Mathf.Sin(z) * width / 2f * ((i % 2 == 0) ? -1 : 1) / k;
 			}
 			else
 			{
-				x = Mathf.Sin(num) * d2 / 2f / k;
+				x = Mathf.Sin(z) * width / 2f / k;
 			}
 		}
 		return new float[]
 		{
 			localOffsetZ,
-			localOffsetZ + d * (float)(count - 1) + 12f
+			localOffsetZ + step * (count - 1) + 12f
 		};
 	}
 
@@ -114,37 +114,37 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static float[] SpawnBiasLine(Transform original, float localOffsetZ, int X, int count, int size, int n, bool isBreak, int L_or_R = 1)
 	{
-		float d = (float)(isBreak ? 10 : 12);
-		Transform transform = new GameObject("BiasLine").transform;
-		transform.tag = "Formation";
-		transform.SetParent(original, false);
+		float step = isBreak ? 10 : 12;
+		Transform line = new GameObject("BiasLine").transform;
+		line.tag = "Formation";
+		line.SetParent(original, false);
 		for (int i = 0; i < count; i++)
 		{
 			// The step is 2X/(count-1). For example, X = 6 and count = 4 give x = 6, 2, -2, -6. A
 			// count of 1 divides by zero.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(((float)X - (float)i * (2f * (float)X / ((float)count - 1f))) * (float)L_or_R, 0f, localOffsetZ + (float)i * d), Quaternion.identity, transform);
-			gameObject.transform.localScale = new Vector3((float)size, (float)size, (float)size);
+			GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3((X - i * (2f * X / (count - 1f))) * L_or_R, 0f, localOffsetZ + i * step), Quaternion.identity, line);
+			person.transform.localScale = new Vector3(size, size, size);
 		}
 		if (n >= 2)
 		{
 			for (int j = 0; j < count; j++)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(((float)X - (float)j * (2f * (float)X / ((float)count - 1f))) * (float)L_or_R + 2.5f, 0f, localOffsetZ + (float)j * d), Quaternion.identity, transform);
-				gameObject2.transform.localScale = new Vector3((float)size, (float)size, (float)size);
+				GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3((X - j * (2f * X / (count - 1f))) * L_or_R + 2.5f, 0f, localOffsetZ + j * step), Quaternion.identity, line);
+				person.transform.localScale = new Vector3(size, size, size);
 			}
 		}
 		if (n >= 3)
 		{
 			for (int k = 0; k < count; k++)
 			{
-				GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(((float)X - (float)k * (2f * (float)X / ((float)count - 1f))) * (float)L_or_R - 2.5f, 0f, localOffsetZ + (float)k * d), Quaternion.identity, transform);
-				gameObject3.transform.localScale = new Vector3((float)size, (float)size, (float)size);
+				GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3((X - k * (2f * X / (count - 1f))) * L_or_R - 2.5f, 0f, localOffsetZ + k * step), Quaternion.identity, line);
+				person.transform.localScale = new Vector3(size, size, size);
 			}
 		}
 		return new float[]
 		{
 			localOffsetZ,
-			localOffsetZ + d * (float)(count - 1) + (float)(isBreak ? 20 : 12)
+			localOffsetZ + step * (count - 1) + (isBreak ? 20 : 12)
 		};
 	}
 
@@ -154,30 +154,30 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static float[] SpawnBiasLine_n(Transform original, float localOffsetZ, int X, int subCount, int size, int n = 1)
 	{
-		float[] array = DynamicSpawn.SpawnBiasLine(original, localOffsetZ, X, subCount, size, 5, false, 1);
-		float[] array2 = DynamicSpawn.SpawnBiasLine(original, array[1], X, subCount, size, 5, false, -1);
-		float[] array3 = DynamicSpawn.SpawnBiasLine(original, array2[1], X, subCount, size, 5, false, 1);
-		float[] array4 = DynamicSpawn.SpawnBiasLine(original, array3[1], X, subCount, size, 5, false, -1);
+		float[] first = DynamicSpawn.SpawnBiasLine(original, localOffsetZ, X, subCount, size, 5, false, 1);
+		float[] second = DynamicSpawn.SpawnBiasLine(original, first[1], X, subCount, size, 5, false, -1);
+		float[] third = DynamicSpawn.SpawnBiasLine(original, second[1], X, subCount, size, 5, false, 1);
+		float[] fourth = DynamicSpawn.SpawnBiasLine(original, third[1], X, subCount, size, 5, false, -1);
 		return new float[]
 		{
 			localOffsetZ,
-			array4[1]
+			fourth[1]
 		};
 	}
 
 	/// <summary>
 	/// Like SpawnBiasLine_n, but with the width and break spacing passed in by the caller.
 	/// </summary>
-	public static float[] SpawnBiasLine_nx4(Transform original, float localOffsetZ, int X, int n, int SubCount, bool isBreak, int size)
+	public static float[] SpawnBiasLine_nx4(Transform original, float localOffsetZ, int X, int n, int subCount, bool isBreak, int size)
 	{
-		float[] array = DynamicSpawn.SpawnBiasLine(original, localOffsetZ, X, SubCount, size, n, isBreak, 1);
-		float[] array2 = DynamicSpawn.SpawnBiasLine(original, array[1], X, SubCount, size, n, isBreak, -1);
-		float[] array3 = DynamicSpawn.SpawnBiasLine(original, array2[1], X, SubCount, size, n, isBreak, 1);
-		float[] array4 = DynamicSpawn.SpawnBiasLine(original, array3[1], X, SubCount, size, n, isBreak, -1);
+		float[] first = DynamicSpawn.SpawnBiasLine(original, localOffsetZ, X, subCount, size, n, isBreak, 1);
+		float[] second = DynamicSpawn.SpawnBiasLine(original, first[1], X, subCount, size, n, isBreak, -1);
+		float[] third = DynamicSpawn.SpawnBiasLine(original, second[1], X, subCount, size, n, isBreak, 1);
+		float[] fourth = DynamicSpawn.SpawnBiasLine(original, third[1], X, subCount, size, n, isBreak, -1);
 		return new float[]
 		{
 			localOffsetZ,
-			array4[1]
+			fourth[1]
 		};
 	}
 
@@ -186,19 +186,19 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static float[] SpawnStraightLine(Transform original, float localOffsetZ, float X, int count, int size)
 	{
-		int num = 10;
-		Transform transform = new GameObject("Straight").transform;
-		transform.tag = "Formation";
-		transform.SetParent(original, false);
+		int step = 10;
+		Transform line = new GameObject("Straight").transform;
+		line.tag = "Formation";
+		line.SetParent(original, false);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(X, 0f, localOffsetZ + (float)(i * num)), Quaternion.identity, transform);
-			gameObject.transform.localScale = new Vector3((float)size, (float)size, (float)size);
+			GameObject person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(X, 0f, localOffsetZ + i * step), Quaternion.identity, line);
+			person.transform.localScale = new Vector3(size, size, size);
 		}
 		return new float[]
 		{
 			localOffsetZ,
-			localOffsetZ + (float)(num * (count - 1)) + 20f
+			localOffsetZ + step * (count - 1) + 20f
 		};
 	}
 
@@ -206,21 +206,21 @@ public class DynamicSpawn : MonoBehaviour
 	/// Parallel lanes at X, X+2.5 and that share one start. The end is taken from the first
 	/// lane, since all lanes have the same length.
 	/// </summary>
-	public static float[] SpawnStraightLine_nx1(Transform original, float localOffsetZ, int X, int n, int Subcount, int size)
+	public static float[] SpawnStraightLine_nx1(Transform original, float localOffsetZ, int X, int n, int subCount, int size)
 	{
-		float[] array = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, (float)X, Subcount, size);
+		float[] first = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, X, subCount, size);
 		if (n >= 2)
 		{
-			DynamicSpawn.SpawnStraightLine(original, localOffsetZ, (float)X + 2.5f, Subcount, size);
+			DynamicSpawn.SpawnStraightLine(original, localOffsetZ, X + 2.5f, subCount, size);
 		}
 		if (n >= 3)
 		{
-			DynamicSpawn.SpawnStraightLine(original, localOffsetZ, (float)X - 2.5f, Subcount, size);
+			DynamicSpawn.SpawnStraightLine(original, localOffsetZ, X - 2.5f, subCount, size);
 		}
 		return new float[]
 		{
 			localOffsetZ,
-			array[1]
+			first[1]
 		};
 	}
 
@@ -228,44 +228,44 @@ public class DynamicSpawn : MonoBehaviour
 	/// Four lanes that alternate between X and -X, each starting where the previous one ends, with
 	/// an extra 20 units after the last.
 	/// </summary>
-	public static float[] SpawnStraightLine_1x4(Transform original, float localOffsetZ, int X, int Subcount, int size)
+	public static float[] SpawnStraightLine_1x4(Transform original, float localOffsetZ, int X, int subCount, int size)
 	{
-		float[] array = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, (float)X, Subcount, size);
-		float[] array2 = DynamicSpawn.SpawnStraightLine(original, array[1], (float)(-(float)X), Subcount, size);
-		float[] array3 = DynamicSpawn.SpawnStraightLine(original, array2[1], (float)X, Subcount, size);
-		float[] array4 = DynamicSpawn.SpawnStraightLine(original, array3[1], (float)(-(float)X), Subcount, size);
+		float[] first = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, X, subCount, size);
+		float[] second = DynamicSpawn.SpawnStraightLine(original, first[1], -X, subCount, size);
+		float[] third = DynamicSpawn.SpawnStraightLine(original, second[1], X, subCount, size);
+		float[] fourth = DynamicSpawn.SpawnStraightLine(original, third[1], -X, subCount, size);
 		return new float[]
 		{
 			localOffsetZ,
-			array4[1] + 20f
+			fourth[1] + 20f
 		};
 	}
 
-	public static float[] SpawnStraightLine_2x4(Transform original, float localOffsetZ, int X, int Subcount, int size)
+	public static float[] SpawnStraightLine_2x4(Transform original, float localOffsetZ, int X, int subCount, int size)
 	{
-		float[] array = DynamicSpawn.SpawnStraightLine_nx1(original, localOffsetZ, X, 2, Subcount, size);
-		float[] array2 = DynamicSpawn.SpawnStraightLine_nx1(original, array[1], -X, 2, Subcount, size);
-		float[] array3 = DynamicSpawn.SpawnStraightLine_nx1(original, array2[1], X, 2, Subcount, size);
-		float[] array4 = DynamicSpawn.SpawnStraightLine_nx1(original, array3[1], -X, 2, Subcount, size);
+		float[] first = DynamicSpawn.SpawnStraightLine_nx1(original, localOffsetZ, X, 2, subCount, size);
+		float[] second = DynamicSpawn.SpawnStraightLine_nx1(original, first[1], -X, 2, subCount, size);
+		float[] third = DynamicSpawn.SpawnStraightLine_nx1(original, second[1], X, 2, subCount, size);
+		float[] fourth = DynamicSpawn.SpawnStraightLine_nx1(original, third[1], -X, 2, subCount, size);
 		return new float[]
 		{
 			localOffsetZ,
-			array4[1] + 20f
+			fourth[1] + 20f
 		};
 	}
 
 	/// <summary>
 	/// Three lanes in sequence at x = -10, 0 and 10.
 	/// </summary>
-	public static float[] Spawn3Interval(Transform original, float localOffsetZ, int Subcount, int size)
+	public static float[] Spawn3Interval(Transform original, float localOffsetZ, int subCount, int size)
 	{
-		float[] array = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, -10f, Subcount, size);
-		float[] array2 = DynamicSpawn.SpawnStraightLine(original, array[1], 0f, Subcount, size);
-		float[] array3 = DynamicSpawn.SpawnStraightLine(original, array2[1], 10f, Subcount, size);
+		float[] first = DynamicSpawn.SpawnStraightLine(original, localOffsetZ, -10f, subCount, size);
+		float[] second = DynamicSpawn.SpawnStraightLine(original, first[1], 0f, subCount, size);
+		float[] third = DynamicSpawn.SpawnStraightLine(original, second[1], 10f, subCount, size);
 		return new float[]
 		{
 			localOffsetZ,
-			array3[1] + 12f
+			third[1] + 12f
 		};
 	}
 
@@ -281,29 +281,28 @@ public class DynamicSpawn : MonoBehaviour
 			int randomize_x = UnityEngine.Random.Range(-11, 12);
 			// Integer division: a count above 170 gives a step of 0, and a count of 0 skips the
 			// loop.
-			int num = randomize_z - 180 + i * (170 / count);
+			int z = randomize_z - 180 + i * (170 / count);
 			int randomizeZ;
-			if (num > 220)
+			if (z > 220)
 			{
-				randomizeZ = (num - 220) + 50;
+				randomizeZ = (z - 220) + 50;
 			}
 			else
 			{
-				randomizeZ = num;
+				randomizeZ = z;
 			}
-			Transform transform = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3((float)randomize_x, 0f, (float)randomizeZ), Quaternion.identity, original).transform;
-			transform.gameObject.layer = 16;
+			Transform person = UnityEngine.Object.Instantiate<GameObject>(DynamicSpawn.Go, new Vector3(randomize_x, 0f, randomizeZ), Quaternion.identity, original).transform;
+			person.gameObject.layer = 16;
 			// LookAt takes a world point, so each person faces a point opposite its own position,
 			// offset 4 units forward.
-			Vector3 forward = Vector3.forward * 4f - transform.position;
-			transform.LookAt(forward);
-			int num2 = UnityEngine.Random.Range(11, 13);
-			transform.localScale = new Vector3((float)num2, (float)num2, (float)num2);
-			Debug.Log(transform.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].color);
-			transform.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].color = DynamicSpawn.ColorfulChange();
+			Vector3 lookTarget = Vector3.forward * 4f - person.position;
+			person.LookAt(lookTarget);
+			int scale = UnityEngine.Random.Range(11, 13);
+			person.localScale = new Vector3(scale, scale, scale);
+			Debug.Log(person.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].color);
+			person.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].color = DynamicSpawn.ColorfulChange();
 			// Random.Range with integer arguments excludes the maximum, so the speed is 25..34.
-			float personSpeed = (float)UnityEngine.Random.Range(25, 35);
-			transform.GetComponent<PersonAnim>().personSpeed = personSpeed;
+			person.GetComponent<PersonAnim>().personSpeed = UnityEngine.Random.Range(25, 35);
 		}
 	}
 
@@ -313,17 +312,17 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static void SpawnRandomFormation_nx4(Transform original, float StartZ, int n, int subCount)
 	{
-		int num = UnityEngine.Random.Range(0, 4);
-		int SubCount = 4;
-		int num2 = UnityEngine.Random.Range(0, 6);
-		switch (num)
+		int family = UnityEngine.Random.Range(0, 4);
+		int halfWidth = 4;
+		int roll = UnityEngine.Random.Range(0, 6);
+		switch (family)
 		{
 		case 0:
 			// The tiers are checked in ascending order without else, so the highest tier the level
-			// passes wins. Every tier indexes the same num2 roll.
+			// passes wins. Every tier indexes the same roll.
 			if (scr_Perm.i_level > 9)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					5,
 					5,
@@ -331,11 +330,11 @@ public class DynamicSpawn : MonoBehaviour
 					6,
 					6,
 					7
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 24)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					6,
 					6,
@@ -343,11 +342,11 @@ public class DynamicSpawn : MonoBehaviour
 					7,
 					7,
 					8
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 44)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					7,
 					7,
@@ -355,11 +354,11 @@ public class DynamicSpawn : MonoBehaviour
 					8,
 					8,
 					9
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 59)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					8,
 					8,
@@ -367,11 +366,11 @@ public class DynamicSpawn : MonoBehaviour
 					9,
 					9,
 					10
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 74)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					8,
 					9,
@@ -379,18 +378,18 @@ public class DynamicSpawn : MonoBehaviour
 					9,
 					10,
 					10
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 89)
 			{
-				SubCount = 10;
+				halfWidth = 10;
 			}
-			DynamicSpawn.SpawnBiasLine_nx4(original, StartZ, SubCount, n, subCount, false, 5);
+			DynamicSpawn.SpawnBiasLine_nx4(original, StartZ, halfWidth, n, subCount, false, 5);
 			break;
 		case 1:
 			if (scr_Perm.i_level > 9)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					5,
 					5,
@@ -398,11 +397,11 @@ public class DynamicSpawn : MonoBehaviour
 					6,
 					6,
 					7
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 24)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					6,
 					6,
@@ -410,11 +409,11 @@ public class DynamicSpawn : MonoBehaviour
 					7,
 					7,
 					8
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 44)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					7,
 					7,
@@ -422,11 +421,11 @@ public class DynamicSpawn : MonoBehaviour
 					8,
 					8,
 					9
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 59)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					8,
 					8,
@@ -434,11 +433,11 @@ public class DynamicSpawn : MonoBehaviour
 					9,
 					9,
 					10
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 74)
 			{
-				SubCount = new int[]
+				halfWidth = new int[]
 				{
 					8,
 					9,
@@ -446,24 +445,24 @@ public class DynamicSpawn : MonoBehaviour
 					9,
 					10,
 					10
-				}[num2];
+				}[roll];
 			}
 			if (scr_Perm.i_level > 89)
 			{
-				SubCount = 10;
+				halfWidth = 10;
 			}
-			DynamicSpawn.SpawnBiasLine_nx4(original, StartZ, SubCount, n, subCount, true, 5);
+			DynamicSpawn.SpawnBiasLine_nx4(original, StartZ, halfWidth, n, subCount, true, 5);
 			break;
 		case 2:
 		{
-			int num3 = UnityEngine.Random.Range(7, 10);
-			DynamicSpawn.SpawnStraightLine_2x4(original, StartZ, num3, subCount, 5);
+			int laneX = UnityEngine.Random.Range(7, 10);
+			DynamicSpawn.SpawnStraightLine_2x4(original, StartZ, laneX, subCount, 5);
 			break;
 		}
 		case 3:
 		{
-			int num3 = UnityEngine.Random.Range(7, 10);
-			DynamicSpawn.SpawnStraightLine_1x4(original, StartZ, num3, subCount, 5);
+			int laneX = UnityEngine.Random.Range(7, 10);
+			DynamicSpawn.SpawnStraightLine_1x4(original, StartZ, laneX, subCount, 5);
 			break;
 		}
 		default:
@@ -476,8 +475,7 @@ public class DynamicSpawn : MonoBehaviour
 	/// </summary>
 	public static Color PersonColorStep(int size)
 	{
-		int num = 15;
-		return new Color(1f, (float)(num * (size - DynamicSpawn.minSize)) / 255f, (float)(num * (size - DynamicSpawn.minSize)) / 255f);
+		return new Color(1f, 15 * (size - DynamicSpawn.minSize) / 255f, 15 * (size - DynamicSpawn.minSize) / 255f);
 	}
 
 	public static Color ColorfulChange()
