@@ -363,9 +363,6 @@ public class scr_Game : MonoBehaviour {
             // The loss check uses the next level number and the win check uses i_level itself. For
             // example, with i_level 2 a loss shows an interstitial because 3 % 3 == 0. bl_gems
             // suppresses the interstitial in both cases.
-            int level = scr_Perm.i_level + 1;
-            int i2 = level % 3;
-
             if (won)
             {
                 if (scr_Perm.i_level % 3 == 0 && !bl_gems)
@@ -376,7 +373,7 @@ public class scr_Game : MonoBehaviour {
 
             else
             {
-                if (i2 == 0 && !bl_gems)
+                if ((scr_Perm.i_level + 1) % 3 == 0 && !bl_gems)
                 {
                     perm.ShownInterstitial();
                 }
@@ -457,7 +454,7 @@ public class scr_Game : MonoBehaviour {
             bl_animWin = win;
         }
 
-        FindObjectOfType<scr_Player>().transform.GetComponent<scr_Player>().enabled = false;
+        FindObjectOfType<scr_Player>().enabled = false;
     }
     #endregion 开始、重新开始方法
     #region 构造、调用的方法等
@@ -513,7 +510,7 @@ public class scr_Game : MonoBehaviour {
         }
 
         scr_cup[i] = tr_temp.GetChild(1).GetComponent<scr_Cup>();
-        Vector3 v3 = tr_temp.GetChild(0).localScale;
+        Vector3 v3_groundDef = tr_temp.GetChild(0).localScale;
         // The ground is lengthened by 180 along z before its length is used for spacing, walls and
         // markers below.
         tr_temp.GetChild(0).localScale = tr_temp.GetChild(0).localScale + Vector3.forward * 180;
@@ -530,8 +527,8 @@ public class scr_Game : MonoBehaviour {
         // values used earlier stay valid.
         tr_temp.GetChild(0).localScale = new Vector3(30 * Mathf.Pow(1.125f, i), tr_temp.GetChild(0).localScale.y, tr_temp.GetChild(0).localScale.z);
         scr_cup[i].transform.localPosition = new Vector3(scr_cup[i].transform.localPosition.x, scr_cup[i].transform.localPosition.y, tr_temp.GetChild(0).localScale.z / 2 + 5 + 1);
-        tr_temp.GetChild(3).GetChild(0).localPosition = new Vector3(tr_temp.GetChild(3).GetChild(0).transform.localPosition.x, tr_temp.GetChild(3).GetChild(0).transform.localPosition.y, tr_temp.GetChild(0).localScale.z / 2 + 10 + 0.5f);
-        tr_temp.GetChild(2).localPosition = new Vector3(tr_temp.GetChild(2).transform.localPosition.x, tr_temp.GetChild(2).transform.localPosition.y, tr_temp.GetChild(0).localScale.z / 2 - 5 + 0.5f);
+        tr_temp.GetChild(3).GetChild(0).localPosition = new Vector3(tr_temp.GetChild(3).GetChild(0).localPosition.x, tr_temp.GetChild(3).GetChild(0).localPosition.y, tr_temp.GetChild(0).localScale.z / 2 + 10 + 0.5f);
+        tr_temp.GetChild(2).localPosition = new Vector3(tr_temp.GetChild(2).localPosition.x, tr_temp.GetChild(2).localPosition.y, tr_temp.GetChild(0).localScale.z / 2 - 5 + 0.5f);
 
 
         // Each wall is pushed out by half the final road width, to the left and to the right.
@@ -539,9 +536,9 @@ public class scr_Game : MonoBehaviour {
         scr_cup[i].tr_L.localPosition += v3_wallpos;
         scr_cup[i].tr_R.localPosition += v3_wallpos * -1;
         // The walls are stretched along z by the ratio of the new ground length to the prefab
-        // length saved in v3.
-        scr_cup[i].tr_L.localScale = new Vector3(scr_cup[i].tr_L.localScale.x, scr_cup[i].tr_L.localScale.y, scr_cup[i].tr_L.localScale.z * tr_temp.GetChild(0).localScale.z / v3.z);
-        scr_cup[i].tr_R.localScale = new Vector3(scr_cup[i].tr_R.localScale.x, scr_cup[i].tr_R.localScale.y, scr_cup[i].tr_R.localScale.z * tr_temp.GetChild(0).localScale.z / v3.z);
+        // length saved in v3_groundDef.
+        scr_cup[i].tr_L.localScale = new Vector3(scr_cup[i].tr_L.localScale.x, scr_cup[i].tr_L.localScale.y, scr_cup[i].tr_L.localScale.z * tr_temp.GetChild(0).localScale.z / v3_groundDef.z);
+        scr_cup[i].tr_R.localScale = new Vector3(scr_cup[i].tr_R.localScale.x, scr_cup[i].tr_R.localScale.y, scr_cup[i].tr_R.localScale.z * tr_temp.GetChild(0).localScale.z / v3_groundDef.z);
         scr_cup[i].stop.localScale = new Vector3(30 * Mathf.Pow(1.125f, i), 50, 150);
 
         // SetParent appends the moved object as the last child of tr_temp. The line below then
@@ -618,16 +615,16 @@ public class scr_Game : MonoBehaviour {
 
         //皮肤做成等级难度关联
         v3_spawnPos.y = 1;
-        foreach (MeshFilter t4 in tr.GetComponentsInChildren<MeshFilter>()) //所有球的皮肤
+        foreach (MeshFilter meshFilter in tr.GetComponentsInChildren<MeshFilter>()) //所有球的皮肤
         {
             // On the bonus stage the objects keep their prefab mesh. Elsewhere all non-enemy,
             // non-bomb, non-decoration meshes take the skin chosen by level.
-            if (!CheckLastStage(i) && t4.tag != "Enemy" && t4.tag != "BOOM" && t4.tag != "Deko") //不是最后一关 不是敌人 不是障碍物
-                t4.mesh = mesh[scr_Perm.CheckMesh()];
+            if (!CheckLastStage(i) && meshFilter.tag != "Enemy" && meshFilter.tag != "BOOM" && meshFilter.tag != "Deko") //不是最后一关 不是敌人 不是障碍物
+                meshFilter.mesh = mesh[scr_Perm.CheckMesh()];
         }
         scr_Perm.CalculateEnemies();
 
-        int i4 = 0;
+        int i_enemyCount = 0;
         List<Transform> tEnemyList = new List<Transform>();
         foreach (Transform trs in tr) //球 物体
         {
@@ -640,7 +637,7 @@ public class scr_Game : MonoBehaviour {
                 {
                     if (trs.name.Contains(str))
                     {
-                        i4++;
+                        i_enemyCount++;
                         tEnemyList.Add(trs);
                         break;
                     }
@@ -650,8 +647,8 @@ public class scr_Game : MonoBehaviour {
         }
 
         //防止在关卡时出现可以通过但是难以收集道具的情况。
-        scr_Perm.i_enemies = (scr_Perm.i_enemies > i4 ? i4 : scr_Perm.i_enemies);
-        for (int i6 = 0; i6 < scr_Perm.i_enemies; i6++)
+        scr_Perm.i_enemies = (scr_Perm.i_enemies > i_enemyCount ? i_enemyCount : scr_Perm.i_enemies);
+        for (int n = 0; n < scr_Perm.i_enemies; n++)
         {
             int index = UnityEngine.Random.Range(0, tEnemyList.Count);
             tEnemyList[index].gameObject.SetActive(true);
@@ -661,12 +658,12 @@ public class scr_Game : MonoBehaviour {
         CheckLastStage(i);
         tr.position = v3_spawnPos; //生成
 
-        int i5 = 0; //人数量统计
+        int i_people = 0; //人数量统计
         // A temporary helper used only as a LookAt target. Destroy is deferred until the end of
-        // the frame, so it is still usable in the loops after line 620.
-        Transform trans2 = new GameObject().transform;
-        // i7 randomly mirrors the x position of the removed placeholder objects.
-        int i7 = (UnityEngine.Random.Range(0, 2) == 1) ? 1 : -1;  //反向
+        // the frame, so it is still usable in the loops below.
+        Transform tr_lookTarget = new GameObject().transform;
+        // i_mirror randomly mirrors the x position of the removed placeholder objects.
+        int i_mirror = (UnityEngine.Random.Range(0, 2) == 1) ? 1 : -1;  //反向
         if (UnityEngine.Random.Range(0, 2) == 0) //朝向动生正负 180
         { 
             tr.localEulerAngles = new Vector3(0, -180, 0);
@@ -674,73 +671,73 @@ public class scr_Game : MonoBehaviour {
             {
                 if (!trLook.name.Contains("Enemy2")) //除了路障方块
                 {
-                    trans2.position = trLook.position - Vector3.forward * 4;
-                    trLook.LookAt(trans2);
+                    tr_lookTarget.position = trLook.position - Vector3.forward * 4;
+                    trLook.LookAt(tr_lookTarget);
                 }
             }
         }
-        Destroy(trans2.gameObject);
-        foreach (Transform trans3 in tr) //除了路障方块  方块面向
+        Destroy(tr_lookTarget.gameObject);
+        foreach (Transform trs in tr) //除了路障方块  方块面向
         {
-            if (!trans3.name.Contains("Enemy2") && trans3.tag == "Enemy")
+            if (!trs.name.Contains("Enemy2") && trs.tag == "Enemy")
             {
-                trans2.position = trans3.position - Vector3.forward * 1;
-                trans3.LookAt(trans2);
+                tr_lookTarget.position = trs.position - Vector3.forward * 1;
+                trs.LookAt(tr_lookTarget);
             }
         }
 
-        foreach (Transform trans3 in tr)
+        foreach (Transform trs in tr)
         {
-            if (trans3.tag != "Enemy" && trans3.tag != "BOOM" && trans3.tag != "Person" && trans3.tag != "Car" && trans3.tag != "Formation")
+            if (trs.tag != "Enemy" && trs.tag != "BOOM" && trs.tag != "Person" && trs.tag != "Car" && trs.tag != "Formation")
             {
                 // Placeholder objects that are not enemies, bombs, people, cars or formations are
                 // removed. On the first two stages a single collectable is spawned where each one
-                // stood, mirrored by i7.
-                Destroy(trans3.gameObject);  //清空其他球
-                trans3.localPosition = new Vector3(trans3.localPosition.x * i7, trans3.localPosition.y, trans3.localPosition.z); //换边
+                // stood, mirrored by i_mirror.
+                Destroy(trs.gameObject);  //清空其他球
+                trs.localPosition = new Vector3(trs.localPosition.x * i_mirror, trs.localPosition.y, trs.localPosition.z); //换边
                 if (i == 0 || i == 1) //正中间生成小球
-                    DynamicSpawn.SpawnSingle(tr, trans3.position, 5);  //生成单个金币
+                    DynamicSpawn.SpawnSingle(tr, trs.position, 5);  //生成单个金币
             }
         }
-        foreach (Transform trans3 in tr)
+        foreach (Transform trs in tr)
         {
-            if (trans3.name.Contains("Person")) //行人朝向
+            if (trs.name.Contains("Person")) //行人朝向
             {
-                trans2.position = Vector3.forward * 4 - trans3.position;
-                trans3.LookAt(trans2);
+                tr_lookTarget.position = Vector3.forward * 4 - trs.position;
+                trs.LookAt(tr_lookTarget);
                 // Each person records its stage index. Each person or formation member is counted
-                // in i5.
-                trans3.GetComponent<PersonAnim>().belongSubLevel = i;
-                i5++;
+                // in i_people.
+                trs.GetComponent<PersonAnim>().belongSubLevel = i;
+                i_people++;
             }
-            if (trans3.tag == "Formation") //群组
+            if (trs.tag == "Formation") //群组
             {
-                trans2.position = Vector3.forward * 4 - trans3.position;
-                trans3.LookAt(trans2);
-                foreach (PersonAnim p1 in trans3.GetComponentsInChildren<PersonAnim>())
+                tr_lookTarget.position = Vector3.forward * 4 - trs.position;
+                trs.LookAt(tr_lookTarget);
+                foreach (PersonAnim person in trs.GetComponentsInChildren<PersonAnim>())
                 {
-                    p1.belongSubLevel = i;
-                    i5++;
+                    person.belongSubLevel = i;
+                    i_people++;
                 }
             }
         }
-        foreach (Transform trans3 in tr)
+        foreach (Transform trs in tr)
         {
-            if (trans3.name.Contains("Car")) //车辆朝向
+            if (trs.name.Contains("Car")) //车辆朝向
             {
-                // Cars go on layer 17 and also count toward i5.
-                trans3.gameObject.layer = 17;        //一定层级
-                trans2.position = Vector3.forward * 4 - trans3.position;
-                trans3.LookAt(trans2);
-                i5++;                                //多1个  上升难度
+                // Cars go on layer 17 and also count toward i_people.
+                trs.gameObject.layer = 17;        //一定层级
+                tr_lookTarget.position = Vector3.forward * 4 - trs.position;
+                trs.LookAt(tr_lookTarget);
+                i_people++;                          //多1个  上升难度
             }
         }
-        foreach (Transform trans3 in tr) //方块的特殊 y 坐标
+        foreach (Transform trs in tr) //方块的特殊 y 坐标
         {
-            if (trans3.name.Contains("Enemy3"))
+            if (trs.name.Contains("Enemy3"))
             {
                 // Objects named Enemy3 get a fixed local height of 0.5.
-                trans3.localPosition = new Vector3(trans3.localPosition.x, 0.5f, trans3.localPosition.z);
+                trs.localPosition = new Vector3(trs.localPosition.x, 0.5f, trs.localPosition.z);
             }
         }
 
@@ -750,9 +747,9 @@ public class scr_Game : MonoBehaviour {
             if (SpawnHouse() == 0 && SpawnForest() == 0)
                 tr_temp = Instantiate(pref_end[UnityEngine.Random.Range(0, pref_end.Length)].transform);
             else if (SpawnHouse() == 1 || SpawnHouse() == 2)
-                tr_temp = Instantiate(pref_endHouse[UnityEngine.Random.Range(0, pref_endHouse.Length)].transform).transform;
+                tr_temp = Instantiate(pref_endHouse[UnityEngine.Random.Range(0, pref_endHouse.Length)].transform);
             else if (SpawnForest() != 0)
-                tr_temp = Instantiate(pref_endForest[UnityEngine.Random.Range(0, pref_endForest.Length)].transform).transform;
+                tr_temp = Instantiate(pref_endForest[UnityEngine.Random.Range(0, pref_endForest.Length)].transform);
             if (i == 0)
                 v3_spawnPos.z = v3_spawnPos.z + (tr_temp.localScale.z / 2 + tr_preStage.localScale.z / 2 + 10);
             else
@@ -761,7 +758,7 @@ public class scr_Game : MonoBehaviour {
             tr_temp.position = v3_spawnPos;
         }
         // This count of people, formation members and cars is what Build passes to scr_Cup.Init.
-        return i5;
+        return i_people;
     }
 
     bool CheckLastStage(int i) {
@@ -985,9 +982,9 @@ public class scr_Game : MonoBehaviour {
         if (!is_Audit_) 
         {
             Debug.Log("点击广告》》》》》》》》》》》》》》》》》");
-            scr_Sounds scr_Sounds = FindObjectOfType<scr_Sounds>();
+            scr_Sounds sounds = FindObjectOfType<scr_Sounds>();
             // Sound is switched off while the video plays and turned back on in both callbacks.
-            scr_Sounds.gameObject.SetActive(false);
+            sounds.gameObject.SetActive(false);
             SceneChangeDontDestroy.nowState = StateType.AD;
             AndroidUtil.callPay(AndroidUtil.ACTION_AD_WATCH, new WatchingVedio(() =>
             {
@@ -996,7 +993,7 @@ public class scr_Game : MonoBehaviour {
                 // allows only one attempt.
                 failureAdButton.interactable = false;
                 succeedAdButton.interactable = false;
-                scr_Sounds.gameObject.SetActive(true);
+                sounds.gameObject.SetActive(true);
                 SceneChangeDontDestroy.nowState = StateType.Ready;
                 return;
             }, () =>
@@ -1014,13 +1011,12 @@ public class scr_Game : MonoBehaviour {
                 Debug.Log("广告奖励事件完成》》》》》》》》》》》》》》》》》");
                 succeedAdButton.interactable = false;
                 failureAdButton.interactable = false;
-                scr_Sounds.gameObject.SetActive(true);
+                sounds.gameObject.SetActive(true);
                 SceneChangeDontDestroy.nowState = StateType.Ready;
                 return;
             }));
         }
-
-        #endregion 后伴生UI
-
     }
+
+    #endregion 后伴生UI
 }
