@@ -10,20 +10,19 @@ public class anim_Panel : MonoBehaviour
 {
 	private void OnEnable()
 	{
-		this.i = base.GetComponent<Image>();
+		this.image = base.GetComponent<Image>();
 		// Hue is kept in degrees and divided by 360 because HSVToRGB takes hue in the 0..1 range.
-		this.c = Color.HSVToRGB(this.f / 360f, 0.5f, 1f);
-		this.c.a = 0.75f;
-		this.i.color = this.c;
+		this.color = Color.HSVToRGB(this.hue / 360f, 0.5f, 1f);
+		this.color.a = 0.75f;
+		this.image.color = this.color;
 		base.StartCoroutine(this.DelayShowBtn());
 	}
 
 	private void OnDisable()
 	{
-		Button[] delayBtns = this.DelayBtns;
-		for (int i = 0; i < delayBtns.Length; i++)
+		for (int i = 0; i < this.DelayBtns.Length; i++)
 		{
-			delayBtns[i].gameObject.SetActive(false);
+			this.DelayBtns[i].gameObject.SetActive(false);
 		}
 	}
 
@@ -32,14 +31,14 @@ public class anim_Panel : MonoBehaviour
 		if (this.win)
 		{
 			// 30 degrees per second, so a full hue cycle takes 12 seconds.
-			this.f += Time.deltaTime * 30f;
-			if (this.f >= 360f)
+			this.hue += Time.deltaTime * 30f;
+			if (this.hue >= 360f)
 			{
-				this.f = 0f;
+				this.hue = 0f;
 			}
-			this.c = Color.HSVToRGB(this.f / 360f, 0.5f, 1f);
-			this.c.a = 0.75f;
-			this.i.color = this.c;
+			this.color = Color.HSVToRGB(this.hue / 360f, 0.5f, 1f);
+			this.color.a = 0.75f;
+			this.image.color = this.color;
 		}
 	}
 
@@ -64,11 +63,11 @@ public class anim_Panel : MonoBehaviour
 
 	public bool win;
 
-	private float f;
+	private float hue;
 
-	private Color c;
+	private Color color;
 
-	private Image i;
+	private Image image;
 
 	public Button[] DelayBtns;
 }

@@ -20,8 +20,7 @@ public class anim_PopupText : MonoBehaviour
 		{
 			this.delta += Time.deltaTime;
 			// Bonus text stays on screen for 1.25 seconds and normal text for 0.75 seconds.
-			float num = this.bl_bonus ? 1.25f : 0.75f;
-			if (this.delta >= num)
+			if (this.delta >= (this.bl_bonus ? 1.25f : 0.75f))
 			{
 				this.bl_down = true;
 				this.bl_stay = false;

@@ -11,12 +11,11 @@ public class scr_BOOM : MonoBehaviour
 	private void Start()
 	{
 		this.tr = base.transform;
-		this.v30 = this.tr.localPosition;
-		this.v31 = this.v30;
-		// The object oscillates across moveDist, centred on its start position. v31 is the left
-		// end and v30 is the right end.
-		this.v31.x = this.v31.x - this.moveDist / 2f;
-		this.v30.x = this.v30.x + this.moveDist / 2f;
+		this.v3_right = this.tr.localPosition;
+		this.v3_left = this.v3_right;
+		// The object oscillates across moveDist, centred on its start position.
+		this.v3_left.x = this.v3_left.x - this.moveDist / 2f;
+		this.v3_right.x = this.v3_right.x + this.moveDist / 2f;
 		this.bl_hin = (UnityEngine.Random.Range(0, 2) == 1);
 		this.speed = UnityEngine.Random.Range(2f, 3f);
 	}
@@ -27,10 +26,10 @@ public class scr_BOOM : MonoBehaviour
 		{
 			if (this.bl_hin)
 			{
-				this.tr.localPosition = Vector3.Lerp(this.tr.localPosition, this.v30, this.speed * Time.deltaTime);
+				this.tr.localPosition = Vector3.Lerp(this.tr.localPosition, this.v3_right, this.speed * Time.deltaTime);
 				// Lerp only approaches its target asymptotically, so the direction flips within
 				// 0.25 units of the end instead of at it.
-				if (this.tr.localPosition.x >= this.v30.x - 0.25f)
+				if (this.tr.localPosition.x >= this.v3_right.x - 0.25f)
 				{
 					this.bl_hin = false;
 					return;
@@ -38,8 +37,8 @@ public class scr_BOOM : MonoBehaviour
 			}
 			else
 			{
-				this.tr.localPosition = Vector3.Lerp(this.tr.localPosition, this.v31, this.speed * Time.deltaTime);
-				if (this.tr.localPosition.x <= this.v31.x + 0.25f)
+				this.tr.localPosition = Vector3.Lerp(this.tr.localPosition, this.v3_left, this.speed * Time.deltaTime);
+				if (this.tr.localPosition.x <= this.v3_left.x + 0.25f)
 				{
 					this.bl_hin = true;
 				}
@@ -69,19 +68,19 @@ public class scr_BOOM : MonoBehaviour
 	private void Explode()
 	{
 		this.ps.Play();
-		Collider[] array = Physics.OverlapSphere(this.tr.position, this.radius);
+		Collider[] colliders = Physics.OverlapSphere(this.tr.position, this.radius);
 		this.obj_fire.SetActive(false);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < colliders.Length; i++)
 		{
 			// Objects on layer 0 are ignored, so only objects on other layers are pushed.
-			if (array[i].gameObject.layer != 0)
+			if (colliders[i].gameObject.layer != 0)
 			{
-				Rigidbody component = array[i].GetComponent<Rigidbody>();
-				if (component != null)
+				Rigidbody rb = colliders[i].GetComponent<Rigidbody>();
+				if (rb != null)
 				{
 					// stärke is divided by 1000 before it is used as the force, so the default
 					// value of 1 gives 0.001.
-					component.AddExplosionForce(this.stärke / 1000f, this.tr.position, this.radius);
+					rb.AddExplosionForce(this.stärke / 1000f, this.tr.position, this.radius);
 				}
 			}
 		}
@@ -89,19 +88,19 @@ public class scr_BOOM : MonoBehaviour
 		// Disabling the collider and renderers keeps the object alive but stops it from triggering
 		// again, while the particles can still play.
 		base.GetComponent<BoxCollider>().enabled = false;
-		MeshRenderer[] componentsInChildren = base.GetComponentsInChildren<MeshRenderer>();
-		for (int j = 0; j < componentsInChildren.Length; j++)
+		MeshRenderer[] renderers = base.GetComponentsInChildren<MeshRenderer>();
+		for (int j = 0; j < renderers.Length; j++)
 		{
-			componentsInChildren[j].enabled = false;
+			renderers[j].enabled = false;
 		}
 		base.GetComponent<MeshRenderer>().enabled = false;
 	}
 
 	private Transform tr;
 
-	private Vector3 v30;
+	private Vector3 v3_right;
 
-	private Vector3 v31;
+	private Vector3 v3_left;
 
 	public float radius = 30f;
 

@@ -10,8 +10,7 @@ public class scr_Camera : MonoBehaviour
 		{
 			// Scales the position by (720/width)*(height/1280). For example, a 720x1560 screen
 			// gives about 1.22.
-			float num = 720f / (float)Screen.width * (float)Screen.height / 1280f;
-			base.transform.localPosition *= num;
+			base.transform.localPosition *= 720f / Screen.width * Screen.height / 1280f;
 		}
 	}
 }

@@ -5,14 +5,14 @@ public class scr_Canvas : MonoBehaviour
 {
 	private void Start()
 	{
-		CanvasScaler component = base.gameObject.GetComponent<CanvasScaler>();
+		CanvasScaler scaler = base.gameObject.GetComponent<CanvasScaler>();
 		// Same 0.5 aspect test as scr_Camera: tall screens match width (0) and all others match
 		// height (1).
 		if (Mathf.Floor(Camera.main.aspect * 10f) / 10f <= Mathf.Floor(5.625f) / 10f)
 		{
-			component.matchWidthOrHeight = 0f;
+			scaler.matchWidthOrHeight = 0f;
 			return;
 		}
-		component.matchWidthOrHeight = 1f;
+		scaler.matchWidthOrHeight = 1f;
 	}
 }

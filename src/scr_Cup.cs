@@ -40,7 +40,7 @@ public class scr_Cup : MonoBehaviour
         i_ballMax = max;
         // Half the maximum, truncated: max 7 gives a need of 3, max 1 gives 0, so an empty cup
         // already passes.
-        i_ballNeed = (int)((float)i_ballMax / 2f);
+        i_ballNeed = (int)(i_ballMax / 2f);
         txt_ballCount.text = i_ballCount.ToString() + "/" + i_ballNeed.ToString();
         if (bl_bonusLine)
         {
@@ -61,7 +61,7 @@ public class scr_Cup : MonoBehaviour
     {
         // Stage 0 form of the rand formula used in BridgeRotate; 1.125^0 is 1, giving 15 minus
         // twice the player's x scale.
-        scr_Player.rand = (30f * Mathf.Pow(1.125f, (float)0) / 2f) - scr_Player.tr.localScale.x * 2f;
+        scr_Player.rand = (30f * Mathf.Pow(1.125f, 0) / 2f) - scr_Player.tr.localScale.x * 2f;
         txt_gemsOut = scr_Game.obj_gemsS.transform.GetChild(1).GetChild(0).GetComponent<Text>();
         txt_gems = scr_Game.obj_gemsS.transform.GetChild(1).GetComponent<Text>();
     }
@@ -246,9 +246,9 @@ public class scr_Cup : MonoBehaviour
     /// </summary>
     void BridgeRotate()
     {
-        Quaternion euler = Quaternion.Euler(0f, -90f, 90f);
-        tr_bridge.localRotation = Quaternion.RotateTowards(tr_bridge.localRotation, euler, 180f * Time.deltaTime);
-        if (tr_bridge.localRotation == euler)
+        Quaternion lowered = Quaternion.Euler(0f, -90f, 90f);
+        tr_bridge.localRotation = Quaternion.RotateTowards(tr_bridge.localRotation, lowered, 180f * Time.deltaTime);
+        if (tr_bridge.localRotation == lowered)
         {
             scr_Game.stageNow++;
             scr_LevelBar.ChangeStageColor();
@@ -263,7 +263,7 @@ public class scr_Cup : MonoBehaviour
                 scr_Player.playerSpeed += 5f;
                 // Grows 12.5% per stage; at stage 2, 30 * 1.265625 / 2 = 18.98 before the scale
                 // term.
-                scr_Player.rand = 30f * Mathf.Pow(1.125f, (float)scr_Game.stageNow) / 2f - scr_Player.tr.localScale.x * 2f;
+                scr_Player.rand = 30f * Mathf.Pow(1.125f, scr_Game.stageNow) / 2f - scr_Player.tr.localScale.x * 2f;
                 scr_Player.bl_sizeUp = true;
                 scr_Game.obj_sizeTextS.SetActive(true);
                 scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_sizeUp);

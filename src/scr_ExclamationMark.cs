@@ -38,8 +38,7 @@ public class scr_ExclamationMark : MonoBehaviour
         if (bl_stay)
         {
             delta += Time.deltaTime;
-            float z = .75f;
-            if (delta >= z)
+            if (delta >= .75f)
             {
                 bl_down = true;
                 bl_stay = false;

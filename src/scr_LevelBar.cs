@@ -22,32 +22,29 @@ public class scr_LevelBar : MonoBehaviour {
 
         float leveldistance = 40;
 
-        Vector3 v3 = new Vector3();
         // Even counts have no centre marker, so they shift by half a gap: 4 stages give -60, -20,
         // 20, 60.
         if (scr_Perm.i_stages % 2 == 0) {
             int i = scr_Perm.i_stages / 2;
-            float zero = -leveldistance * i;
-            zero += leveldistance / 2;
+            float firstX = -leveldistance * i;
+            firstX += leveldistance / 2;
             for (int k = 0; k < scr_Perm.i_stages; k++) {
                 GameObject obj = Instantiate(pref_levelImg);
                 Transform tr = obj.transform;
                 img_level[k] = obj.GetComponent<Image>();
                 tr.SetParent(transform, false);
-                v3 = new Vector3(zero + leveldistance * k, 0, 0);
-                tr.localPosition = v3;
+                tr.localPosition = new Vector3(firstX + leveldistance * k, 0, 0);
             }
         } else {
             // Odd counts put the middle marker at zero: 3 stages give -40, 0, 40.
             int i = scr_Perm.i_stages / 2;
-            float zero = -leveldistance * i;
+            float firstX = -leveldistance * i;
             for (int k = 0; k < scr_Perm.i_stages; k++) {
                 GameObject obj = Instantiate(pref_levelImg);
                 Transform tr = obj.transform;
                 img_level[k] = obj.GetComponent<Image>();
                 tr.SetParent(transform, false);
-                v3 = new Vector3(zero + leveldistance * k, 0, 0);
-                tr.localPosition = v3;
+                tr.localPosition = new Vector3(firstX + leveldistance * k, 0, 0);
             }
         }
 

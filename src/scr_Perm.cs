@@ -100,10 +100,9 @@ public class scr_Perm : MonoBehaviour {
     }
 
     void SetEnvironment() {
-        int i = 6;
         // Each theme lasts five levels and six themes repeat every 30: level 17 gives 17 % 30 / 5
         // = 3.
-        environment = (i_level % (i *5) / 5);
+        environment = (i_level % (6 * 5) / 5);
         if (environment == 0) {
             c_water = Color.HSVToRGB(225f / 360f, 1, 1);
             c_ground = Color.HSVToRGB(25f / 360f, 1, 1);
@@ -262,8 +261,7 @@ public class scr_Perm : MonoBehaviour {
     /// Returns the position within the five-level block, 0 to 4.
     /// </summary>
     public static int CheckMesh() {
-        int i = i_level % 5;
-        return i;
+        return i_level % 5;
     }
 
     public static void SetDifficulty(bool win) {

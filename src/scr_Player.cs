@@ -6,7 +6,7 @@ public class scr_Player : MonoBehaviour {
 
     public static Transform tr;
     Rigidbody rb;
-    Vector3 v3, v3_move, v3_now;
+    Vector3 v3_velocity, v3_move, v3_now;
     float sens = 8, startInput;
     public static bool bl_move = false;
     Transform tr_camera;
@@ -23,7 +23,7 @@ public class scr_Player : MonoBehaviour {
 
     public Transform tr_targetStaubsauger;
     public static Transform tr_targetStaubsaugerS;
-    Vector3 v3_ = new Vector3(0, 5, 62), v3_Staubsauger;
+    Vector3 v3_throw = new Vector3(0, 5, 62), v3_Staubsauger;
     public TrailRenderer trail;
     public static TrailRenderer trailS;
     public Color c_trail2;
@@ -111,7 +111,7 @@ public class scr_Player : MonoBehaviour {
         if (scr_Game.bl_start) {
 
             // Velocity proportional to the gap between target and position steers sideways.
-            v3 = (v3_move - rb.position) * (1000 * Time.deltaTime);
+            v3_velocity = (v3_move - rb.position) * (1000 * Time.deltaTime);
 
             if (bl_move && speedNow < playerSpeed){
                 // Speed ramps up by one fiftieth of playerSpeed each fixed step, so full speed
@@ -119,8 +119,8 @@ public class scr_Player : MonoBehaviour {
                 speedNow += playerSpeed / 50;
             }
 
-            v3.z = (bl_move) ? speedNow : 0;
-            rb.velocity = v3;
+            v3_velocity.z = (bl_move) ? speedNow : 0;
+            rb.velocity = v3_velocity;
 
             v3_now.x = rb.position.x;
             v3_now.z = rb.position.z;
@@ -167,10 +167,10 @@ public class scr_Player : MonoBehaviour {
     }
 
     void OnTriggerStay(Collider other) {
-        // While stopped, objects still inside the trigger are thrown forward and up by v3_.
+        // While stopped, objects still inside the trigger are thrown forward and up by v3_throw.
         if (!bl_move) {
             if (other.tag == "Ball" || other.tag == "Person" || other.tag == "Car") {
-                other.GetComponent<Rigidbody>().velocity = v3_;
+                other.GetComponent<Rigidbody>().velocity = v3_throw;
             }
         }
     }

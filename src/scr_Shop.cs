@@ -51,17 +51,17 @@ public class scr_Shop : MonoBehaviour
     void Start()
     {
         // Skin 0 is always treated as owned, so the first skin is free.
-        bool a = false;
+        bool ownsFirstSkin = false;
         foreach(int s in skins)
         {
             if (s == 0)
             {
-                a = true;
+                ownsFirstSkin = true;
                 break;
             }
         }
 
-        if (!a)
+        if (!ownsFirstSkin)
         {
             skins.Add(0);
         }
@@ -94,11 +94,11 @@ public class scr_Shop : MonoBehaviour
             shopButton[i].transform.SetParent(tr_parent, false);
             shopButton[i].transform.localPosition = new Vector3(0, -240, 0);
             shopButton[i].SetActive(false);
-            Button temp = shopButton[i].GetComponent<Button>();
+            Button button = shopButton[i].GetComponent<Button>();
             // A per-iteration copy, so each listener captures its own index instead of the loop
             // variable's final value.
-            int t = i;
-            temp.onClick.AddListener(delegate { BuyOrSelect(t, temp.gameObject); });
+            int index = i;
+            button.onClick.AddListener(delegate { BuyOrSelect(index, button.gameObject); });
 
             skinsImPlayer[i] = Instantiate(pref_skins[i]);
             skinsImPlayer[i].transform.SetParent(tr_player, false);

@@ -12,8 +12,8 @@ public class scr_wall : MonoBehaviour
     public float moveDist = 5f;
     public float stärke = 1f;
     Transform tr;
-    Vector3 v30;
-    Vector3 v31;
+    Vector3 v3_right;
+    Vector3 v3_left;
     bool bl_hin;
     public float vibrateDelayTime;
 
@@ -27,30 +27,31 @@ public class scr_wall : MonoBehaviour
     {
         tr = transform;
 
-        // For example, a start x of 10 with moveDist 5 gives v31.x = 7.5 and v30.x = 12.5.
-        v30 = tr.position;
-        v31 = v30;
-        v31.x -= moveDist / 2f;
-        v30.x += moveDist / 2f;
+        // For example, a start x of 10 with moveDist 5 gives v3_left.x = 7.5 and v3_right.x =
+        // 12.5.
+        v3_right = tr.position;
+        v3_left = v3_right;
+        v3_left.x -= moveDist / 2f;
+        v3_right.x += moveDist / 2f;
     }
 
     void Update()
     {
-        // bl_hin starts false, so the first move is toward v31.
+        // bl_hin starts false, so the first move is toward v3_left.
         if (bl_hin)
         {
             // Lerp by speed·deltaTime covers a fraction of the remaining gap each frame and never
             // quite arrives, so the 0.25 tolerance decides when to turn back.
-            tr.position = Vector3.Lerp(tr.position, v30, speed * Time.deltaTime);
-            if (tr.position.x >= v30.x - 0.25f)
+            tr.position = Vector3.Lerp(tr.position, v3_right, speed * Time.deltaTime);
+            if (tr.position.x >= v3_right.x - 0.25f)
             {
                 bl_hin = false;
             }
         }
         else
         {
-            tr.position = Vector3.Lerp(tr.position, v31, speed * Time.deltaTime);
-            if (tr.position.x <= v31.x + 0.25f)
+            tr.position = Vector3.Lerp(tr.position, v3_left, speed * Time.deltaTime);
+            if (tr.position.x <= v3_left.x + 0.25f)
             {
                 bl_hin = true;
             }

@@ -34,18 +34,18 @@ namespace Assets.Scripts.Commom
         }
         public void showRate()
         {
-            int i = PlayerPrefs.GetInt("rate_reqcount", 0);
+            int reqCount = PlayerPrefs.GetInt("rate_reqcount", 0);
             int isshow = PlayerPrefs.GetInt("isShow", 0);
             print("isshow:" + isshow);
             //如果打开了评分开关
             if (AndroidUtil.getBoolValue("isShowRate", true))
             {
-                int time = AndroidUtil.getIntValue("rate_index", 3);
-                int interveal = AndroidUtil.getIntValue("rate_interval", 3);
+                int rateIndex = AndroidUtil.getIntValue("rate_index", 3);
+                int interval = AndroidUtil.getIntValue("rate_interval", 3);
 
                 // With the defaults 3 and 3, this matches counts 4, 7, 10 and so on, since each
                 // leaves remainder 1.
-                if (i > time && (i) % interveal == interveal - 2 && isshow == 0)
+                if (reqCount > rateIndex && reqCount % interval == interval - 2 && isshow == 0)
                 {
 
                     comment.gameObject.SetActive(true);
@@ -83,7 +83,7 @@ namespace Assets.Scripts.Commom
                 }
             }
             // The count grows on every call, whether or not the prompt was shown.
-            PlayerPrefs.SetInt("rate_reqcount", ++i);
+            PlayerPrefs.SetInt("rate_reqcount", ++reqCount);
         }
         void SetAward()
         {
