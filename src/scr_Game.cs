@@ -214,7 +214,7 @@ public class scr_Game : MonoBehaviour {
     public GameObject obj_Revive;
     //填充
     public Image img_fillRevive;
-    float t;
+    float fl_reviveTime;
     //按钮一组
     public GameObject but_revive;
     public GameObject but_ok;
@@ -397,7 +397,7 @@ public class scr_Game : MonoBehaviour {
         {
             scr_Sounds.aud2.Pause();
             scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_win);
-            scr_Sounds.aud.PlayOneShot(scr_Sounds.win);
+            scr_Sounds.aud.PlayOneShot(scr_Sounds.ac_winBack);
             obj_gridLevelS.SetActive(false);
             obj_scoreS.SetActive(false);
             obj_winS.SetActive(true);
@@ -964,10 +964,10 @@ public class scr_Game : MonoBehaviour {
     private void fillTime() {
         if (obj_Revive.activeInHierarchy == true) //activeInHierarchy父物体激活
         {
-            t += Time.deltaTime;
+            fl_reviveTime += Time.deltaTime;
             // The revive countdown lasts 3 seconds, and the fill runs from 0 to 1.
-            img_fillRevive.fillAmount = t / 3;
-            if (t >= 3) {
+            img_fillRevive.fillAmount = fl_reviveTime / 3;
+            if (fl_reviveTime >= 3) {
                 obj_Revive.SetActive(false);
                 perm.ShownInterstitial();
             }

@@ -37,7 +37,7 @@ public class scr_Sounds : MonoBehaviour
     public static AudioClip ac_perfect;
     public static AudioClip ac_sizeUp;
     public static AudioClip boom;
-    public static AudioClip win;
+    public static AudioClip ac_winBack;
     public static AudioClip remove;
     public static AudioClip BGClip;
     public static AudioClip failed;
@@ -62,8 +62,7 @@ public class scr_Sounds : MonoBehaviour
         ac_perfect = ac_perfect_;
         ac_sizeUp = ac_sizeUp_;
         boom = ac_boom_;
-        // win receives the win-background clip, while ac_win receives the win clip.
-        win = ac_winBack_;
+        ac_winBack = ac_winBack_;
         remove = ac_remove_;
         BGClip = ac_bg_;
         failed = ac_failed_;
